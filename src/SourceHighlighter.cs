@@ -115,7 +115,7 @@ namespace Talvono
 				cl.fromString(Line);
 				
 				//Qoutes and Comments
-				for(int i=1;i<=cl.Words.GetUpperBound(0);i++)
+				for(int i=0;i<=cl.Words.GetUpperBound(0);i++)
 				{
 					// A word starting with a double quote toggles quote state, so the closing
 					// quote word is still marked quoted only if it opens again; an apostrophe
@@ -135,7 +135,7 @@ namespace Talvono
 				}
 
 				//Reserved
-				for(int i=1;i<=cl.Words.GetUpperBound(0);i++)
+				for(int i=0;i<=cl.Words.GetUpperBound(0);i++)
 					if(cl.InC[i])
 					{
 						cl.red[i]=51;

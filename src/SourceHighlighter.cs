@@ -74,7 +74,8 @@ namespace Talvono
 				qpos=fn.IndexOf((char)34,4);
 				commandline=fn.Remove(0,qpos+1);
 				commandline=commandline.Replace(((char)34).ToString(),string.Empty).Trim();
-				OpenFiles(commandline);
+				if(!OpenFiles(commandline))
+					continue;
 				Process();
 				// The writer must be closed to flush output before the next file reuses the static
 				// fields.
@@ -82,7 +83,7 @@ namespace Talvono
 			}
 		}
 
-		static void OpenFiles(string Path)
+		static bool OpenFiles(string Path)
 		{
 			if(File.Exists(Path))
 			{
@@ -94,7 +95,9 @@ namespace Talvono
 				File.Delete(Debugname);
 				f2=File.Open(Debugname,FileMode.Create,FileAccess.Write,FileShare.None);
 				wHTML=new StreamWriter(f2,Encoding.GetEncoding(1252));
+				return true;
 			}
+			return false;
 		}
 
 		static void Process()

@@ -90,8 +90,7 @@ namespace Talvono
 				FileStream f=File.Open(Path,FileMode.OpenOrCreate,FileAccess.Read,FileShare.Read);
 				rCode=new StreamReader(f,Encoding.GetEncoding(1252));
 				FileStream f2;
-				// Output replaces the ".vb" text anywhere in the path, not only the extension.
-				string Debugname=Path.Replace(".vb",".html").Replace(".VB",".html");
+				string Debugname=System.IO.Path.ChangeExtension(Path,".html");
 				File.Delete(Debugname);
 				f2=File.Open(Debugname,FileMode.Create,FileAccess.Write,FileShare.None);
 				wHTML=new StreamWriter(f2,Encoding.GetEncoding(1252));

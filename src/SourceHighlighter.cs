@@ -80,6 +80,7 @@ namespace Talvono
 				// The writer must be closed to flush output before the next file reuses the static
 				// fields.
 				wHTML.Close();
+				rCode.Close();
 			}
 		}
 

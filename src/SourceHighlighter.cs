@@ -167,7 +167,7 @@ namespace Talvono
 								// Only names the runtime resolves case-insensitively as System
 								// types get purple, overriding the keyword blue; e.g. "Date" does
 								// not resolve to a System type here, but "String" does.
-								Type t=Type.GetType(typeStr,true,true); //ggf im falschen Namensraum
+								Type.GetType(typeStr,true,true); //ggf im falschen Namensraum
 								cl.red[i]=0x99;
 								cl.green[i]=0x00;
 								cl.blue[i]=0xCC;

@@ -91,9 +91,9 @@ namespace Talvono
 				FileStream f=File.Open(Path,FileMode.OpenOrCreate,FileAccess.Read,FileShare.Read);
 				rCode=new StreamReader(f,Encoding.GetEncoding(1252));
 				FileStream f2;
-				string Debugname=System.IO.Path.ChangeExtension(Path,".html");
-				File.Delete(Debugname);
-				f2=File.Open(Debugname,FileMode.Create,FileAccess.Write,FileShare.None);
+				string HTMLname=System.IO.Path.ChangeExtension(Path,".html");
+				File.Delete(HTMLname);
+				f2=File.Open(HTMLname,FileMode.Create,FileAccess.Write,FileShare.None);
 				wHTML=new StreamWriter(f2,Encoding.GetEncoding(1252));
 				return true;
 			}
